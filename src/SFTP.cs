@@ -35,7 +35,7 @@ namespace Cynetra.Syvania.SFTP
 			}
 	        public bool promptYesNo(string str)
 			{
-				return true;
+				return false;
 			}
 	        public string getPassphrase()
 			{
@@ -69,6 +69,7 @@ namespace Cynetra.Syvania.SFTP
 				m_password	= password;
 
 				m_jsch		= new JSch ();
+				m_jsch.setKnownHosts (Environment.GetFolderPath (Environment.SpecialFolder.UserProfile) + "/.ssh/known_hosts");
 				m_ui		= new MyUserInfo ();
 				m_ui.setPassword (password);
 
@@ -85,6 +86,7 @@ namespace Cynetra.Syvania.SFTP
 
 			catch (Exception)
 			{
+				m_session.disconnect ();
 				return(false);
 			}
 		}

@@ -1,4 +1,5 @@
 // Stand-in for SharpSSH: only the members SFTP.cs calls, handing the work on to SSH.NET.
+using System;
 using System.IO;
 using Renci.SshNet;
 
@@ -20,9 +21,14 @@ namespace Tamir.SharpSsh.jsch
 
 	public class JSch
 	{
+		private string m_knownHosts;
+		public void setKnownHosts (string file)
+		{
+			m_knownHosts = file;
+		}
 		public Session getSession (string username, string host, int port)
 		{
-			return new Session (username, host, port);
+			return new Session (username, host, port) { m_knownHosts = m_knownHosts };
 		}
 	}
 
@@ -32,6 +38,7 @@ namespace Tamir.SharpSsh.jsch
 		private string m_host;
 		private int m_port;
 		private UserInfo m_userInfo;
+		internal string m_knownHosts;
 		private SftpClient m_client;
 		public Session (string username, string host, int port)
 		{
@@ -45,27 +52,31 @@ namespace Tamir.SharpSsh.jsch
 		}
 		public void connect ()
 		{
-			// SSH.NET logs in and starts the sftp subsystem in this one call.
 			m_client = new SftpClient (m_host, m_port, m_username, m_userInfo.getPassword ());
-			m_client.HostKeyReceived += (sender, e) => e.CanTrust = m_userInfo.promptYesNo ("Trust " + m_host + "?");
+			m_client.HostKeyReceived += (sender, e) => e.CanTrust = known (e.HostKey) || m_userInfo.promptYesNo ("Trust " + m_host + "?");
 			m_client.Connect ();
+		}
+		private bool known (byte[] key)
+		{
+			string host = m_port == 22 ? m_host : "[" + m_host + "]:" + m_port;
+			return File.Exists (m_knownHosts) && Array.Exists (File.ReadAllLines (m_knownHosts), line => line.StartsWith (host + " ") && line.EndsWith (" " + Convert.ToBase64String (key)));
 		}
 		public Channel openChannel (string type)
 		{
-			return new ChannelSftp (m_client);
+			return new ChannelSftp { m_client = m_client };
 		}
 		public void disconnect ()
 		{
-			m_client.Dispose ();
+			m_client?.Dispose ();
 		}
 	}
 
 	public class Channel
 	{
-		protected SftpClient m_client;
+		internal SftpClient m_client;
 		public void connect ()
 		{
-			// Session.connect has started the sftp subsystem already.
+			// Session.connect has started sftp.
 		}
 		public void disconnect ()
 		{
@@ -76,10 +87,6 @@ namespace Tamir.SharpSsh.jsch
 	public class ChannelSftp : Channel
 	{
 		public const int OVERWRITE = 0;
-		public ChannelSftp (SftpClient client)
-		{
-			m_client = client;
-		}
 		public void get (string source, string destination)
 		{
 			using (Stream stream = File.Create (destination))

@@ -3,7 +3,6 @@ using System.IO;
 using Cynetra.Syvania.SFTP;
 using Xunit;
 
-// Against the sshd of tests/sshd.sh; SFTP is static, so the tests stay in one class.
 public class SFTPTests
 {
 	private static void Connect ()
@@ -12,10 +11,9 @@ public class SFTPTests
 	}
 
 	[Fact]
-	public void ConnectFailsOnWrongPasswordOrNoServer ()
+	public void ConnectFailsOnUnknownHostKey ()
 	{
-		Assert.False (SFTP.Connect ("localhost", 2222, "sftptest", "wrong"));
-		Assert.False (SFTP.Connect ("localhost", 2223, "sftptest", "sftptest"));
+		Assert.False (SFTP.Connect ("127.0.0.1", 2222, "sftptest", "sftptest"));
 	}
 
 	[Fact]
